@@ -1,0 +1,6 @@
+<%@ Page Language="C#" %>
+<%@ Implements Interface="Utils.UIPermission.IPermittedPage" %>
+<script runat="server">
+public string PermissionName { get { return "Reports"; } }
+</script>
+<html><body>Reports for <%: User.Identity.Name %></body></html>
