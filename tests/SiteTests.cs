@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 // Serves the example site the way the README starts it, and stops it when the tests end.
@@ -60,7 +61,7 @@ public class SiteTests : IClassFixture<Site>
     }
 
     [Fact]
-    public void PageGuardLetsInOnlyUsersWithThePagePermission()
+    public async Task PageGuardLetsInOnlyUsersWithThePagePermission()
     {
         foreach (string name in new[] { null, "carol" })
         {
@@ -68,8 +69,9 @@ public class SiteTests : IClassFixture<Site>
             Assert.Equal(HttpStatusCode.Found, response.StatusCode);
             Assert.Contains("/Login.aspx", response.Headers.Location.ToString());
         }
-        Assert.Equal(HttpStatusCode.OK, site.Get("alice", "Reports.aspx").StatusCode);
-        Assert.Contains("Reports for alice", site.Text("alice", "Reports.aspx"));
+        HttpResponseMessage alice = site.Get("alice", "Reports.aspx");
+        Assert.Equal(HttpStatusCode.OK, alice.StatusCode);
+        Assert.Contains("Reports for alice", await alice.Content.ReadAsStringAsync());
         Assert.Equal(HttpStatusCode.Forbidden, site.Get("bob", "Reports.aspx").StatusCode);
     }
 
