@@ -46,15 +46,15 @@ namespace Utils.UIPermission
 
                 // With no permission list, as for a signed-out user, the permission counts as
                 // missing.
-                bool visible = permissions != null && permissions.Contains(PermissionName);
+                bool permitted = permissions != null && permissions.Contains(PermissionName);
                 if (!HideAsDisabled)
                 {
-                    this.Visible = visible;
+                    this.Visible = permitted;
                 }
                 else
                 {
                     // The contents are still rendered, only disabled.
-                    this.Enabled = visible;
+                    this.Enabled = permitted;
                 }
             }
             base.OnPreRender(e);
